@@ -28,9 +28,11 @@ namespace GeneXus.Programs.Tests
 		{
 			Receipt(1, "a", 1, Valido);
 			Receipt(1, "b", 1, "<CFE>");
+			TextWriter stdout = Console.Out;
 			StringWriter output = new StringWriter();
 			Console.SetOut(output);
 			Assert.Equal(0, Program.Main(new[] { EmpresaRUC.ToString() }));
+			Console.SetOut(stdout);
 			AssertLoaded();
 			string FEError = output.ToString().Trim();
 			Assert.NotEqual("", FEError);
