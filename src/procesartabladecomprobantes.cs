@@ -276,17 +276,15 @@ namespace GeneXus.Programs
 			// set to 2 so a later run skips it.
 			while ( (pr_default.getStatus(4) != 101) )
 			{
-				// Cursor 4 (P007H7) fills the arrays named P007H6_*, as bound in initialize. They
-				// are not the buffers of update cursor 3, which has none.
-				A460ComprobanteError = P007H6_A460ComprobanteError[0];
-				n460ComprobanteError = P007H6_n460ComprobanteError[0];
-				A456ComprobanteProcesado = P007H6_A456ComprobanteProcesado[0];
-				A457ComprobanteAUXFECabID = P007H6_A457ComprobanteAUXFECabID[0];
-				n457ComprobanteAUXFECabID = P007H6_n457ComprobanteAUXFECabID[0];
-				A458ComprobanteAUXFEFechaAlta = P007H6_A458ComprobanteAUXFEFechaAlta[0];
-				n458ComprobanteAUXFEFechaAlta = P007H6_n458ComprobanteAUXFEFechaAlta[0];
-				A1EmpresaId = P007H6_A1EmpresaId[0];
-				A454ComprobanteIDUnico = P007H6_A454ComprobanteIDUnico[0];
+				A460ComprobanteError = P007H7_A460ComprobanteError[0];
+				n460ComprobanteError = P007H7_n460ComprobanteError[0];
+				A456ComprobanteProcesado = P007H7_A456ComprobanteProcesado[0];
+				A457ComprobanteAUXFECabID = P007H7_A457ComprobanteAUXFECabID[0];
+				n457ComprobanteAUXFECabID = P007H7_n457ComprobanteAUXFECabID[0];
+				A458ComprobanteAUXFEFechaAlta = P007H7_A458ComprobanteAUXFEFechaAlta[0];
+				n458ComprobanteAUXFEFechaAlta = P007H7_n458ComprobanteAUXFEFechaAlta[0];
+				A1EmpresaId = P007H7_A1EmpresaId[0];
+				A454ComprobanteIDUnico = P007H7_A454ComprobanteIDUnico[0];
 				new prcgenerarcfe(context ).execute(  A1EmpresaId,  A458ComprobanteAUXFEFechaAlta,  A457ComprobanteAUXFECabID) ;
 				A456ComprobanteProcesado = 2;
 				/* Using cursor P007H8 */
@@ -352,15 +350,15 @@ namespace GeneXus.Programs
 			P007H4_A2FEFechaAlta = new DateTime[] {DateTime.MinValue} ;
 			A2FEFechaAlta = (DateTime)(DateTime.MinValue);
 			AV83ComprobanteAUXFEFechaAlta = DateTime.MinValue;
-			P007H6_A460ComprobanteError = new short[1] ;
-			P007H6_n460ComprobanteError = new bool[] {false} ;
-			P007H6_A456ComprobanteProcesado = new short[1] ;
-			P007H6_A457ComprobanteAUXFECabID = new long[1] ;
-			P007H6_n457ComprobanteAUXFECabID = new bool[] {false} ;
-			P007H6_A458ComprobanteAUXFEFechaAlta = new DateTime[] {DateTime.MinValue} ;
-			P007H6_n458ComprobanteAUXFEFechaAlta = new bool[] {false} ;
-			P007H6_A1EmpresaId = new long[1] ;
-			P007H6_A454ComprobanteIDUnico = new string[] {""} ;
+			P007H7_A460ComprobanteError = new short[1] ;
+			P007H7_n460ComprobanteError = new bool[] {false} ;
+			P007H7_A456ComprobanteProcesado = new short[1] ;
+			P007H7_A457ComprobanteAUXFECabID = new long[1] ;
+			P007H7_n457ComprobanteAUXFECabID = new bool[] {false} ;
+			P007H7_A458ComprobanteAUXFEFechaAlta = new DateTime[] {DateTime.MinValue} ;
+			P007H7_n458ComprobanteAUXFEFechaAlta = new bool[] {false} ;
+			P007H7_A1EmpresaId = new long[1] ;
+			P007H7_A454ComprobanteIDUnico = new string[] {""} ;
 			// Buffer sets are listed by cursor index 0 to 5 and must stay in that order. Update
 			// cursors 3 and 5 return no rows, so their sets are empty.
 			pr_default = new DataStoreProvider(context, new procesartabladecomprobantes__default(),
@@ -378,7 +376,7 @@ namespace GeneXus.Programs
 					, new Object[] {
 					}
 					, new Object[] {
-					P007H6_A460ComprobanteError, P007H6_n460ComprobanteError, P007H6_A456ComprobanteProcesado, P007H6_A457ComprobanteAUXFECabID, P007H6_n457ComprobanteAUXFECabID, P007H6_A458ComprobanteAUXFEFechaAlta, P007H6_n458ComprobanteAUXFEFechaAlta, P007H6_A1EmpresaId, P007H6_A454ComprobanteIDUnico
+					P007H7_A460ComprobanteError, P007H7_n460ComprobanteError, P007H7_A456ComprobanteProcesado, P007H7_A457ComprobanteAUXFECabID, P007H7_n457ComprobanteAUXFECabID, P007H7_A458ComprobanteAUXFEFechaAlta, P007H7_n458ComprobanteAUXFEFechaAlta, P007H7_A1EmpresaId, P007H7_A454ComprobanteIDUnico
 					}
 					, new Object[] {
 					}
@@ -448,15 +446,15 @@ namespace GeneXus.Programs
 		private long[] P007H4_A1EmpresaId ;
 		private long[] P007H4_A3FECabId ;
 		private DateTime[] P007H4_A2FEFechaAlta ;
-		private short[] P007H6_A460ComprobanteError ;
-		private bool[] P007H6_n460ComprobanteError ;
-		private short[] P007H6_A456ComprobanteProcesado ;
-		private long[] P007H6_A457ComprobanteAUXFECabID ;
-		private bool[] P007H6_n457ComprobanteAUXFECabID ;
-		private DateTime[] P007H6_A458ComprobanteAUXFEFechaAlta ;
-		private bool[] P007H6_n458ComprobanteAUXFEFechaAlta ;
-		private long[] P007H6_A1EmpresaId ;
-		private string[] P007H6_A454ComprobanteIDUnico ;
+		private short[] P007H7_A460ComprobanteError ;
+		private bool[] P007H7_n460ComprobanteError ;
+		private short[] P007H7_A456ComprobanteProcesado ;
+		private long[] P007H7_A457ComprobanteAUXFECabID ;
+		private bool[] P007H7_n457ComprobanteAUXFECabID ;
+		private DateTime[] P007H7_A458ComprobanteAUXFEFechaAlta ;
+		private bool[] P007H7_n458ComprobanteAUXFEFechaAlta ;
+		private long[] P007H7_A1EmpresaId ;
+		private string[] P007H7_A454ComprobanteIDUnico ;
 		private string aP1_FEError ;
 		[ObjectCollection(ItemType=typeof( double ))]
 		private IGxCollection AV74colFecabid ;
