@@ -242,7 +242,7 @@ namespace GeneXus.Programs
 				}
 				// Convert.ToInt16(true) is 1, so the row keeps ComprobanteProcesado 1 here. Only
 				// the second pass below moves it to 2.
-				A456ComprobanteProcesado = (short)(Convert.ToInt16(((bool)true)));
+				A456ComprobanteProcesado = Convert.ToInt16(true);
 				// On success only the error code is reset to 0, and ComprobanteErrorDescripcion
 				// keeps the text the row already held. On failure the AUX columns keep the values
 				// read from the row.
@@ -334,9 +334,9 @@ namespace GeneXus.Programs
 			A459ComprobanteAdenda = "";
 			A455ComprobanteXML = "";
 			A454ComprobanteIDUnico = "";
-			A458ComprobanteAUXFEFechaAlta = (DateTime)(DateTime.MinValue);
+			A458ComprobanteAUXFEFechaAlta = DateTime.MinValue;
 			A461ComprobanteErrorDescripcion = "";
-			AV22FechaHoraActual = (DateTime)(DateTime.MinValue);
+			AV22FechaHoraActual = DateTime.MinValue;
 			AV79ContenidoSobre = "";
 			AV9archivoDelEsquema = "";
 			AV31namespace = "";
@@ -348,7 +348,7 @@ namespace GeneXus.Programs
 			P007H4_A1EmpresaId = new long[1] ;
 			P007H4_A3FECabId = new long[1] ;
 			P007H4_A2FEFechaAlta = new DateTime[] {DateTime.MinValue} ;
-			A2FEFechaAlta = (DateTime)(DateTime.MinValue);
+			A2FEFechaAlta = DateTime.MinValue;
 			AV83ComprobanteAUXFEFechaAlta = DateTime.MinValue;
 			P007H7_A460ComprobanteError = new short[1] ;
 			P007H7_n460ComprobanteError = new bool[] {false} ;
