@@ -214,10 +214,11 @@ namespace GeneXus.Programs
 						GXt_char7 = "";
 						new sobreabasededatos(context ).execute(  1,  0,  AV79ContenidoSobre, out  AV74colFecabid, out  AV23FEError, out  AV21error, ref  GXt_int5, ref  A454ComprobanteIDUnico, ref  GXt_int6, ref  GXt_char7) ;
 					}
-					// AUX values are looked up only when exactly one FECab id comes back. In that
-					// case, or when no FECab row matches, AV83 and AV84 keep what an earlier
-					// receipt in this run left. On the first receipt that is DateTime.MinValue and
-					// 0.
+					// AUX values are looked up only when exactly one FECab id comes back. Otherwise,
+					// or when no FECab row of this company matches, the row gets DateTime.MinValue
+					// and 0.
+					AV83ComprobanteAUXFEFechaAlta = DateTime.MinValue;
+					AV84ComprobanteAUXFECabID = 0;
 					if ( AV74colFecabid.Count == 1 )
 					{
 						// Collection indexes start at 1. The item is stored as a double and

@@ -78,6 +78,16 @@ namespace GeneXus.Programs.Tests
 		}
 
 		[Fact]
+		public void ACFEOfAnotherCompanyGetsNoKeyOfAnEarlierReceipt( )
+		{
+			Sql("INSERT INTO Empresa VALUES (2, 210000000026)");
+			Receipt(1, "a", 1, Valido);
+			Receipt(1, "c", 1, "<CFE><RUCEmisor>210000000026</RUCEmisor></CFE>");
+			Run();
+			Assert.Equal(0L, Sql("SELECT ComprobanteAUXFECabID FROM ComprobantesXML WHERE ComprobanteIDUnico = 'c'"));
+		}
+
+		[Fact]
 		public void SecondPassTakesRowsAt0AndOfOtherCompanies( )
 		{
 			Sql("INSERT INTO FECab (EmpresaId, FEFechaAlta, FECabId, FECFE) VALUES (2, '2026-01-02', 7, '<CFE_Adenda/>')");
