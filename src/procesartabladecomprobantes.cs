@@ -32,7 +32,7 @@ namespace GeneXus.Programs
 {
 	/// <summary>
 	/// Validates and loads the pending XML receipts of the company with the given RUC, then
-	/// generates documents for all rows still at status 0 or 1. Rows are picked at
+	/// generates documents for all rows still at status 0 or 1 with no error. Rows are picked at
 	/// ComprobanteProcesado 1, stay at 1 after validation with the result recorded, and move to 2
 	/// after generation.
 	/// </summary>
@@ -273,8 +273,8 @@ namespace GeneXus.Programs
 			/* Using cursor P007H7 */
 			pr_default.execute(4);
 			// This pass is filtered only by ComprobanteProcesado, not by company. Every row at 0
-			// or 1 in the table goes to prcgenerarcfe, whatever its ComprobanteError, and is then
-			// set to 2 so a later run skips it.
+			// or 1 in the table with ComprobanteError 0 goes to prcgenerarcfe and is then set to 2
+			// so a later run skips it. A failed row stays, and the next run checks it again.
 			while ( (pr_default.getStatus(4) != 101) )
 			{
 				A460ComprobanteError = P007H7_A460ComprobanteError[0];
@@ -286,12 +286,15 @@ namespace GeneXus.Programs
 				n458ComprobanteAUXFEFechaAlta = P007H7_n458ComprobanteAUXFEFechaAlta[0];
 				A1EmpresaId = P007H7_A1EmpresaId[0];
 				A454ComprobanteIDUnico = P007H7_A454ComprobanteIDUnico[0];
-				new prcgenerarcfe(context ).execute(  A1EmpresaId,  A458ComprobanteAUXFEFechaAlta,  A457ComprobanteAUXFECabID) ;
-				A456ComprobanteProcesado = 2;
-				/* Using cursor P007H8 */
-				pr_default.execute(5, new Object[] {A456ComprobanteProcesado, A1EmpresaId, A454ComprobanteIDUnico});
-				pr_default.close(5);
-				dsDefault.SmartCacheProvider.SetUpdated("ComprobantesXML");
+				if ( A460ComprobanteError == 0 )
+				{
+					new prcgenerarcfe(context ).execute(  A1EmpresaId,  A458ComprobanteAUXFEFechaAlta,  A457ComprobanteAUXFECabID) ;
+					A456ComprobanteProcesado = 2;
+					/* Using cursor P007H8 */
+					pr_default.execute(5, new Object[] {A456ComprobanteProcesado, A1EmpresaId, A454ComprobanteIDUnico});
+					pr_default.close(5);
+					dsDefault.SmartCacheProvider.SetUpdated("ComprobantesXML");
+				}
 				pr_default.readNext(4);
 			}
 			pr_default.close(4);

@@ -36,7 +36,7 @@ namespace GeneXus.Programs.Tests
 			AssertLoaded();
 			string FEError = output.ToString().Trim();
 			Assert.NotEqual("", FEError);
-			Assert.Equal("1|2|" + FEError, Row("b"));
+			Assert.Equal("1|1|" + FEError, Row("b"));
 		}
 
 		[Fact]
@@ -53,10 +53,10 @@ namespace GeneXus.Programs.Tests
 				submit.Start();
 				Assert.True(submit.Join(10000));
 			}
-			for ( int waited = 0; waited < 600 && (long)Sql("SELECT count(*) FROM ComprobantesXML WHERE ComprobanteProcesado = 2") < 2; waited++ )
+			for ( int waited = 0; waited < 600 && (long)Sql("SELECT count(*) FROM ComprobantesXML WHERE ComprobanteProcesado = 2") < 1; waited++ )
 				Thread.Sleep(100);
 			AssertLoaded();
-			Assert.StartsWith("1|2|", Row("b"));
+			Assert.StartsWith("1|1|", Row("b"));
 		}
 
 		[Fact]
@@ -73,7 +73,7 @@ namespace GeneXus.Programs.Tests
 		{
 			Receipt(1, "a", 1, "<CFE><RUCEmisor>99</RUCEmisor></CFE>");
 			Assert.Equal("No existe la empresa con RUC 99", Run());
-			Assert.Equal("1|2|No existe la empresa con RUC 99", Row("a"));
+			Assert.Equal("1|1|No existe la empresa con RUC 99", Row("a"));
 			Assert.Equal(0L, Sql("SELECT count(*) FROM FECab"));
 		}
 
